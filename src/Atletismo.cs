@@ -159,6 +159,8 @@ public class Atletismo : MonoBehaviour, Juego,ManagerInterface
             onBackPress();
         };
 
+        instantiateGhosts();
+
     }
 
     public void instantiateGhosts()

@@ -98,5 +98,6 @@ public class GamesManager : MonoBehaviour, ManagerInterface {
     public void onBackPress () {
         backing = true;
         GameObject.FindGameObjectWithTag ("GamesUI").GetComponent<Animator> ().SetBool ("play", false);
+        FindObjectOfType<Manager> ().actualManager = FindObjectOfType<MainMenuManager> ();
     }
 }

@@ -103,6 +103,7 @@ public class Manager : MonoBehaviour {
         MainMenuUI.SetActive(true);
         MainMenuUI.GetComponent<GraphicRaycaster>().enabled = true;
         MainMenuUI.GetComponent<Animator>().SetBool("play", true);
+        actualManager = FindObjectOfType<MainMenuManager>();
     }
     
     /// <summary>

@@ -169,6 +169,8 @@ public class Maraton : MonoBehaviour,Juego,ManagerInterface
             onBackPress();
         };
 
+        instantiateGhosts();
+
     }
 
     public void instantiateGhosts()

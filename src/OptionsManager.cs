@@ -24,6 +24,7 @@ public class OptionsManager : MonoBehaviour, ManagerInterface {
     public void onBackPress () {
         backing = true;
         optionsUI.GetComponent<Animator> ().SetBool ("play", false);
+        manager.actualManager = FindObjectOfType<MainMenuManager> ();
     }
 
     public void setParams (Manager manager) {

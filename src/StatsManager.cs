@@ -19,6 +19,7 @@ public class StatsManager : MonoBehaviour, ManagerInterface {
 	public void onBackPress () {
 		backing = true;
 		statsUI.GetComponent<Animator> ().SetBool ("play", false);
+		manager.actualManager = FindObjectOfType<MainMenuManager> ();
 	}
 
 	public void setParams (Manager manager) {

@@ -139,6 +139,8 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 		pauseBoton.onClick = delegate {
 			onBackPress();
 		};
+
+		instantiateGhosts();
 	}
 
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Access to the database; the Manager keeps it.
+/// </summary>
+public class MyPHP : MonoBehaviour {
+}
