@@ -44,19 +44,20 @@ public static class Game {
     public static bool Execute(string line) {
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         string command = words.Length > 0 ? words[0] : "", name = words.Length > 1 ? words[1].Trim() : "";
-        GameObject target = Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        Button button = Active<Button>(name);
+        Pad pad = Active<Pad>(name);
         switch (command) {
             case "run":
                 Engine.Run(float.Parse(name, System.Globalization.CultureInfo.InvariantCulture));
                 return !Engine.quitting;
-            case "click" when target?.GetComponent<Button>() != null:
-                target.GetComponent<Button>().onClick.Invoke();
+            case "click" when button != null:
+                button.onClick.Invoke();
                 break;
-            case "down" when target?.GetComponent<Pad>() != null:
-                target.GetComponent<Pad>().down();
+            case "down" when pad != null:
+                pad.down();
                 break;
-            case "up" when target?.GetComponent<Pad>() != null:
-                target.GetComponent<Pad>().up();
+            case "up" when pad != null:
+                pad.up();
                 break;
             case "key" when Enum.TryParse(name, out KeyCode key):
                 Engine.PressKey(key);
@@ -78,12 +79,15 @@ public static class Game {
             case "":
                 return true;
             default:
-                Console.WriteLine(target == null && name != "" ? "nothing active is called " + name : Help);
+                Console.WriteLine(name != "" ? "no active " + name + " to " + command : Help);
                 return true;
         }
         Engine.Step();
         return !Engine.quitting;
     }
+
+    static T Active<T>(string name) =>
+        Engine.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     static void Show() {
         GameObject[] active = Engine.Objects.Where(g => g.activeInHierarchy).ToArray();

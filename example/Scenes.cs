@@ -262,7 +262,7 @@ public static class Scenes {
         race.player = boat;
         race.character = Obj("Character", boat);
         Animate(race.character, 0.5f);
-        race.forward = Obj("Forward", boat, 0, 2);
+        race.forward = Obj("Forward", boat, 0, 3);
         race.forward.transform.localRotation = Quaternion.Euler(new Vector3(-90, 0, 0));
         race.trail = Trail("Trail", boat, 0, -1.5f);
         race.trailIzq = Trail("TrailIzq", boat, -0.6f, 0);

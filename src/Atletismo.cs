@@ -74,8 +74,8 @@ public class Atletismo : MonoBehaviour, Juego,ManagerInterface
     public bool newRecord
     {
         // -1 stands for "no best time yet", so any first finish is a record. Lower times are
-        // better.
-        get { return bestScore == -1 ? true : score < bestScore; }
+        // better; an equal one is the best that the finish has just saved.
+        get { return bestScore == -1 ? true : score <= bestScore; }
     }
 
     public void Start()

@@ -72,8 +72,9 @@ public class Maraton : MonoBehaviour,Juego,ManagerInterface
 
     public bool newRecord
     {
-        // -1 stands for "no best time yet"; lower times are better.
-        get { return bestScore == -1 ? true : score < bestScore; }
+        // -1 stands for "no best time yet"; lower times are better, and an equal one is the best
+        // that the finish has just saved.
+        get { return bestScore == -1 ? true : score <= bestScore; }
     }
 
     public void Start()

@@ -76,10 +76,10 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 
 	/// <summary>
 	/// A saved best of -1 means no time yet, so any finish counts as a record; lower times are
-	/// better.
+	/// better, and an equal one is the best that the finish has just saved.
 	/// </summary>
 	public bool newRecord{
-		get { return bestScore == -1 || score < bestScore; }
+		get { return bestScore == -1 || score <= bestScore; }
 	}
 
 	/// <summary>
@@ -251,6 +251,17 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 				trailDer.GetComponent<TrailRendererWith2DCollider> ().moveAllVertex (-64);
 			} 
 				
+			// The clock starts once the marker passes y 2.5, so the start line is not timed from
+			// spawn. The score is taken before the finish check, so the best saved is the time shown.
+			if (forward.transform.position.y > 2.5f) {
+				deltaTimeInterno += Time.deltaTime;
+			}
+
+			score = deltaTime;
+			scoreInt.text = ((int)score).ToString() + ",";
+			// Fraction shown as two digits, e.g. 7.456 gives "7," and "46".
+			scoreDec.text = ((score - (int)score) * 100).ToString ("00");
+
 			// Finish line is 19 units beyond the wrap point, only checked after all 20 wraps.
 			if (character.transform.position.y > 32*(3)+19 && rondas >= 20) {
 
@@ -313,17 +324,6 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 					trailDer.GetComponent<TrailRendererWith2DCollider> ().pausing = false;
 				}
 			}
-
-			// The clock starts once the marker passes y 2.5, so the start line is not timed from
-			// spawn.
-			if (forward.transform.position.y > 2.5f) {
-				deltaTimeInterno += Time.deltaTime;
-			}
-
-			score = deltaTime;
-			scoreInt.text = ((int)score).ToString() + ",";
-			// Fraction shown as two digits, e.g. 7.456 gives "7," and "46".
-			scoreDec.text = ((score - (int)score) * 100).ToString ("00");
 
 			// Passing between a gate's posts adds 2.5 speed; the gate is disabled so it pays once
 			// per lap.

@@ -62,8 +62,9 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 		set { this.deltaTimeInterno = value; }
 	}
 
+	// An equal time is the best that the finish has just saved.
 	public bool newRecord{
-		get { return bestScore == -1 || score < bestScore; }
+		get { return bestScore == -1 || score <= bestScore; }
 	}
 
 	// Use this for initialization
