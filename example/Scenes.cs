@@ -136,27 +136,28 @@ public static class Scenes {
         statsManager.favGame = Label("FavouriteGame", stats);
     }
 
-    public static void GameOver() {
-        GameObject canvas = Canvas("GameOverCanvas");
-        GameOverManager gameOver = canvas.AddComponent<GameOverManager>();
-        GameObject panel = Obj("GameOverUI", canvas, tag: "GameOverUI");
+    /// <summary>
+    /// The game over or pause panel, with its manager on its canvas: score, best, back and restart.
+    /// </summary>
+    static dynamic ScorePanel(string name, Type type, out GameObject panel) {
+        GameObject canvas = Canvas(name + "Canvas");
+        dynamic manager = canvas.AddComponent(type);
+        panel = Obj(name + "UI", canvas, tag: name + "UI");
         Animate(panel, 0.5f);
-        gameOver.score = Label("GameOverScore", panel);
-        gameOver.bestScore = Label("GameOverBest", panel);
+        manager.score = Label(name + "Score", panel);
+        manager.bestScore = Label(name + "Best", panel);
+        manager.back = Button(name + "Back", panel);
+        manager.restart = Button(name + "Restart", panel);
+        return manager;
+    }
+
+    public static void GameOver() {
+        dynamic gameOver = ScorePanel("GameOver", typeof(GameOverManager), out GameObject panel);
         gameOver.newRecord = Label("NewRecord", panel, "New record!").gameObject;
-        gameOver.back = Button("GameOverBack", panel);
-        gameOver.restart = Button("GameOverRestart", panel);
     }
 
     public static void Pause() {
-        GameObject canvas = Canvas("PauseCanvas");
-        PauseManager pause = canvas.AddComponent<PauseManager>();
-        GameObject panel = Obj("PauseUI", canvas, tag: "PauseUI");
-        Animate(panel, 0.5f);
-        pause.score = Label("PauseScore", panel);
-        pause.bestScore = Label("PauseBest", panel);
-        pause.back = Button("PauseBack", panel);
-        pause.restart = Button("PauseRestart", panel);
+        dynamic pause = ScorePanel("Pause", typeof(PauseManager), out GameObject panel);
         pause.play = Button("Resume", panel);
     }
 

@@ -104,7 +104,7 @@ namespace UnityEngine {
         }
 
         /// <summary>Calls the named method on every script of this object that has it.</summary>
-        public void SendMessage(string methodName, object value = null) {
+        internal void SendMessage(string methodName, object value = null) {
             foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToArray())
                 Engine.Call(m, methodName, value);
         }

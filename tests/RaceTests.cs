@@ -106,10 +106,10 @@ public class RaceTests {
         using Play play = Play.Race("Canoe");
         PiraguaManager race = Play.Find<PiraguaManager>();
         play.Do("down Izq", "run 0.3");
-        Assert.True(race.rot > 0);
+        Assert.True(race.rot > 15);
         Assert.True(race.player.transform.position.x < 0);
-        play.Do("up Izq", "down Der", "run 0.6", "up Der");
-        Assert.True(race.rot < 0);
+        play.Do("up Izq", "down Der", "run 0.3", "up Der");
+        Assert.InRange(race.rot, -0.1f, 0.1f);
 
         float last = race.speed;
         bool boosted = false;
@@ -127,26 +127,23 @@ public class RaceTests {
     }
 
     [Fact]
-    public void Canoe_banks_clamp_the_boat_and_a_crash_straightens_it() {
+    public void Canoe_crash_brakes_and_straightens_the_boat_and_the_bank_clamps_it() {
         using Play play = Play.Race("Canoe");
         PiraguaManager race = Play.Find<PiraguaManager>();
-        float left = 0;
-        play.Do("down Izq");
-        play.Until(() => {
-            left = Math.Min(left, race.player.transform.position.x);
-            return race.choque;
-        });
+        play.Do("down Izq", "up Izq", "down Izq", "up Izq", "down Izq");
+        Assert.True(race.speed > race.minSpeed + 10);
+        play.Until(() => race.choque);
         Assert.True(race.rot > 30);
+        Assert.InRange(race.speed, race.minSpeed, race.minSpeed + 2.5f);
+
         play.Do("up Izq");
         play.Until(() => !race.choque);
-        Assert.Equal(race.minSpeed, race.speed);
         Assert.True(race.controlIzq && race.controlDer);
-        Assert.True(Math.Abs(race.rot) < 3);
-        for (int i = 0; i < 600; i++) {
-            Engine.Step();
-            left = Math.Min(left, race.player.transform.position.x);
-        }
-        Assert.InRange(left, -5.2f, -4.8f);
+        Assert.True(Math.Abs(race.rot) < 2.5f);
+
+        play.Do("down Izq", "run 0.2", "up Izq", "run 5");
+        Assert.Equal(-5.2f, race.player.transform.position.x);
+        Assert.False(race.choque);
     }
 
     [Theory]
