@@ -20,7 +20,7 @@ namespace UnityEngine {
         public static implicit operator bool(Object o) => !Dead(o);
         public override string ToString() => name;
 
-        /// <summary>Takes effect at the end of the frame.</summary>
+        /// <summary>Takes effect at the end of the frame; the scripts destroy objects only, not components.</summary>
         public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
