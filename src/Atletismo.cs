@@ -232,7 +232,7 @@ public class Atletismo : MonoBehaviour, Juego,ManagerInterface
             score = deltaTime;
             // The display caps at 30,00; for example 12.345 s shows as "12," and "34".
             scoreInt.text = (score >= 30 ? 30 : (int)score).ToString() + ",";
-            scoreDec.text = score >= 30 ? "00" : ((score - (int)score) * 100).ToString("00");
+            scoreDec.text = score >= 30 ? "00" : ((int)((score - (int)score) * 100)).ToString("00");
 
             //Comprueba final de partida
             if (player.position.y <= -(tenMeterSize * 10))
@@ -270,6 +270,7 @@ public class Atletismo : MonoBehaviour, Juego,ManagerInterface
                 {
                     GetComponent<AudioSource>().clip = manager.meta;
                 }
+                GetComponent<AudioSource>().Play();
                 player.GetComponent<Animator>().enabled = false;
                 playing = false;
             }
@@ -349,9 +350,9 @@ public class Atletismo : MonoBehaviour, Juego,ManagerInterface
         }
         else
         {
-            // Resumes only when the pause panel is active, which keeps a back press during the
-            // countdown or after the finish from starting play.
-            if (pause.activeInHierarchy)
+            // Resumes only when the pause panel is active and the game over panel is not, which
+            // keeps a back press during the countdown or after the finish from starting play.
+            if (pause.activeInHierarchy && !gameOver.activeInHierarchy)
             {
                 playing = true;
                 pause.GetComponent<Animator>().SetBool("play", false);

@@ -32,9 +32,8 @@ public class Fantasma : MonoBehaviour
         times = new float[sArray.Length];
         for (int i = 0; i < sArray.Length; i++)
         {
-            // Uses the current culture. A locale that writes decimals with commas would misread
-            // these strings, because commas also separate the values.
-            times[i] = float.Parse(sArray[i]);
+            // Read with periods whatever the device's locale, since commas separate the values.
+            times[i] = float.Parse(sArray[i], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         maxTime = times[times.Length - 1];
@@ -60,10 +59,10 @@ public class Fantasma : MonoBehaviour
         {
             Vector3 finalPos = transform.position;
             // Scales progress to 306 units of track. Positions past the last key stay at the
-            // curve's end value.
+            // curve's end value, where the ghost has finished and is removed.
             finalPos.y = -positionCurve.Evaluate(juegoManager.deltaTime/maxTime)*306;
             transform.position = finalPos;
-            if (finalPos.y < -310)
+            if (finalPos.y <= -306)
             {
                 Destroy(this.gameObject);
             }

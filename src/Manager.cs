@@ -110,9 +110,8 @@ public class Manager : MonoBehaviour {
     /// A general update and low performance expensive.
     /// </summary>
     private void Update() {
-        // The back key goes to whichever manager is current; it must be set before this is
-        // pressed.
-        if (Input.GetKeyDown (KeyCode.Escape)) {
+        // The back key goes to whichever manager is current, once setParams has set one.
+        if (Input.GetKeyDown (KeyCode.Escape) && actualManager != null) {
             actualManager.onBackPress ();
         }
     }

@@ -237,7 +237,7 @@ public class Maraton : MonoBehaviour,Juego,ManagerInterface
             score = deltaTime;
             // The displayed whole seconds cap at 3000000.
             scoreInt.text = (score >= 3000000 ? 3000000 : (int)score).ToString()+",";
-            scoreDec.text = score >= 3000000 ? "00" : ((score - (int)score) * 100).ToString("00");
+            scoreDec.text = score >= 3000000 ? "00" : ((int)((score - (int)score) * 100)).ToString("00");
 
             //Comprueba final de partida
             if (player.position.y <= -(cienMeterSize * 329))
@@ -263,6 +263,7 @@ public class Maraton : MonoBehaviour,Juego,ManagerInterface
                 {
                     GetComponent<AudioSource>().clip = manager.meta;
                 }
+                GetComponent<AudioSource>().Play();
                 player.GetComponent<Animator>().enabled = false;
                 playing = false;
             }
@@ -341,9 +342,9 @@ public class Maraton : MonoBehaviour,Juego,ManagerInterface
         }
         else
         {
-            // Resuming requires the pause panel to be active, so nothing resumes during the
-            // countdown or after the finish.
-            if (pause.activeInHierarchy)
+            // Resuming requires the pause panel to be active and the game over panel not, so
+            // nothing resumes during the countdown or after the finish.
+            if (pause.activeInHierarchy && !gameOver.activeInHierarchy)
             {
                 playing = true;
                 pause.GetComponent<Animator>().SetBool("play", false);

@@ -90,7 +90,7 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 		if (playing) {
 			playing = false;
 			pause.GetComponent<Animator> ().SetBool ("play", true);
-		} else if (pause.activeInHierarchy) {
+		} else if (pause.activeInHierarchy && !gameOver.activeInHierarchy) {
 			playing = true;
 			pause.GetComponent<Animator> ().SetBool ("play", false);
 		}
@@ -259,8 +259,8 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 
 			score = deltaTime;
 			scoreInt.text = ((int)score).ToString() + ",";
-			// Fraction shown as two digits, e.g. 7.456 gives "7," and "46".
-			scoreDec.text = ((score - (int)score) * 100).ToString ("00");
+			// Fraction shown as two digits, cut and not rounded, e.g. 7.456 gives "7," and "45".
+			scoreDec.text = ((int)((score - (int)score) * 100)).ToString ("00");
 
 			// Finish line is 19 units beyond the wrap point, only checked after all 20 wraps.
 			if (character.transform.position.y > 32*(3)+19 && rondas >= 20) {
@@ -279,6 +279,7 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 				} else {
 					GetComponent<AudioSource>().clip = manager.meta;
 				}
+				GetComponent<AudioSource>().Play ();
 				character.GetComponent<Animator> ().enabled = false;
 				playing = false;
 			}

@@ -47,10 +47,11 @@ public class StatsManager : MonoBehaviour, ManagerInterface {
     }
 
     public void updateStats() {
-        if(manager != null)
+        if(manager == null)
         {
-            gamesPlayed.text = (manager.dataSaved.gamesCienMetros + manager.dataSaved.gamesMaraton + manager.dataSaved.gamesPiragua + manager.dataSaved.gamesVallas).ToString();
+            return;
         }
+        gamesPlayed.text = (manager.dataSaved.gamesCienMetros + manager.dataSaved.gamesMaraton + manager.dataSaved.gamesPiragua + manager.dataSaved.gamesVallas).ToString();
         // Shown as whole seconds, rounded down: 75.9 shows as "75s".
         timePlayed.text = ((int) manager.dataSaved.time) + "s";
 

@@ -212,7 +212,7 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 
 			score = deltaTime;
 			scoreInt.text = ((int)score).ToString() + ",";
-			scoreDec.text = ((score - (int)score) * 100).ToString ("00");
+			scoreDec.text = ((int)((score - (int)score) * 100)).ToString ("00");
 
 			if (player.position.y <= -(tenMeterSize*11)) {
 
@@ -239,6 +239,7 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 				} else {
 					GetComponent<AudioSource>().clip = manager.meta;
 				}
+				GetComponent<AudioSource>().Play ();
 
 				player.GetComponent<Animator> ().enabled = false;
 				playing = false;
@@ -322,7 +323,7 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 		if (playing) {
 			playing = false;
 			pause.GetComponent<Animator> ().SetBool ("play", true);
-		} else if (pause.activeInHierarchy) {
+		} else if (pause.activeInHierarchy && !gameOver.activeInHierarchy) {
 			playing = true;
 			pause.GetComponent<Animator> ().SetBool ("play", false);
 		}

@@ -122,7 +122,9 @@ public class MenuTests {
 
     [Fact]
     public void Stats_show_total_plays_whole_seconds_and_the_most_played_game() {
-        using Play play = Play.Menu("{\"gamesCienMetros\":1,\"gamesVallas\":3,\"gamesPiragua\":2,\"time\":75.9}");
+        using Play play = new Play("{\"gamesCienMetros\":1,\"gamesVallas\":3,\"gamesPiragua\":2,\"time\":75.9}");
+        Play.Find<StatsManager>().updateStats();
+        play.Do("run 2");
         Assert.Contains("GamesPlayed=6, TimePlayed=75s, FavouriteGame=Hurdles", play.Do("click Stats", "show"));
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,21 @@ public class RaceTests {
         Assert.Equal(score, play.Saved.cienMetros);
         Assert.True(Play.Named("NewRecord")[0].activeSelf);
         Assert.All(Play.Named("Fantasma(Clone)"), g => Assert.True(g.transform.position.y < -50));
+    }
+
+    [Fact]
+    public void Ghosts_read_their_splits_with_periods_on_a_comma_decimal_locale() {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try {
+            using Play play = Play.Race("100m");
+            play.Do("run 6");
+            GameObject[] ghosts = Play.Named("Fantasma(Clone)");
+            Assert.Equal(4, ghosts.Length);
+            Assert.All(ghosts, g => Assert.InRange(g.transform.position.y, -200, -80));
+        } finally {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
