@@ -87,9 +87,9 @@ public class GamesManager : MonoBehaviour, ManagerInterface {
 
         // The panel is moved under the kept MainMenuUI and its own canvas is destroyed; a second
         // call would destroy the MainMenuUI's parent instead.
-        GameObject gameOverCanvas = gamesUI.transform.parent.gameObject;
+        GameObject gamesCanvas = gamesUI.transform.parent.gameObject;
         gamesUI.SetParent (GameObject.FindGameObjectWithTag ("MainMenuUI").transform);
-        GameObject.Destroy (gameOverCanvas);
+        GameObject.Destroy (gamesCanvas);
     }
 
     /// <summary>

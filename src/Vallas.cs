@@ -298,8 +298,8 @@ public class Vallas : MonoBehaviour, Juego, ManagerInterface {
 			if (c != lastChar && playing) {
 				// Gain comes from the curve at the speed above minimum over the top pace, e.g.
 				// half of the top pace above minimum evaluates the curve at 0.5.
-				float aceleracion = aceleracionCurve.Evaluate ((velocidad - velocidadMinima) / velocidadMaxima);
-				velocidad += aceleracion;
+				float extraVelocidad = aceleracionCurve.Evaluate ((velocidad - velocidadMinima) / velocidadMaxima);
+				velocidad += extraVelocidad;
 				lastChar = c;
 			}
 			break;
