@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// The 100 m race. Track length is measured in tiles of tenMeterSize, and the finish is ten tiles

@@ -43,7 +43,7 @@ public class Fantasma : MonoBehaviour
             // Maps normalised time to the fraction of the race covered: split i of n gives the key
             // (t_i/maxTime, i/n). For example, the fifth of ten splits gives the key (t5/maxTime,
             // 0.5).
-            positionCurve.AddKey(times[i - 1] / maxTime, (float)i / (float)times.Length);
+            positionCurve.AddKey(times[i - 1] / maxTime, (float)i / times.Length);
         }
         positionCurveSmooth = new AnimationCurve(positionCurve.keys);
         for (int i = 0; i < positionCurveSmooth.keys.Length; i++)

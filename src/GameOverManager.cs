@@ -44,7 +44,6 @@ public class GameOverManager : MonoBehaviour, ManagerInterface {
             } else
                 bestScore.text = actualManager.bestScore.ToString ("0.00").Replace ('.', ',');
             score.text = actualManager.score.ToString ("0.00").Replace ('.', ',');
-            score.text = actualManager.score.ToString ("0.00").Replace ('.', ',');
 
             // The record marker follows the game manager every frame.
             newRecord.SetActive (actualManager.newRecord);

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// The marathon uses the same structure as the 100 m race, with 329 tiles of 304 units each.

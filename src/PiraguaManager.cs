@@ -195,7 +195,7 @@ public class PiraguaManager : MonoBehaviour, Juego, ManagerInterface {
 			Vector3 movement = player.transform.position;
 
 			// Boat heading comes from the forward marker; speed scales distance per frame.
-			Vector3 dir = forward.transform.forward.normalized.normalized;
+			Vector3 dir = forward.transform.forward.normalized;
 
 			movement += dir * speed * Time.deltaTime;
 
@@ -537,9 +537,7 @@ public class Valla {
 	public Valla clone(){
 
 		// Copy placed 64 units higher with the posts at the same world x.
-		Valla nuevo = new Valla(izq.transform.position.x, der.transform.position.x, this.transform.position.y + (32*2));
-
-		return nuevo;
+		return new Valla(izq.transform.position.x, der.transform.position.x, this.transform.position.y + (32*2));
 	}
 
 }
